@@ -296,6 +296,7 @@ namespace UnityEngine {
 					if (r.owner.gameObject.live)
 						Resume(r.owner, r.body);
 				}
+			//What Update made starts in this frame, before the host reports a collision.
 			SendAll("Start");
 			foreach (GameObject o in Objects) {
 				Rigidbody body = o.rigidbody;

@@ -279,13 +279,16 @@ public class GameTests {
 	{
 		ToGame();
 		var spawners = new[] { (typeof(SpawnHeart), "heart", 0.4f), (typeof(SpawnRose), "rose", 0.6f), (typeof(SpawnCard), "card", 0.5f), (typeof(SpawnBear), "bear", 0.3f) }
-			.Select(s => (spawner: (dynamic) GameObject.Find("Scripts").GetComponent(s.Item1), tag: s.Item2, floor: s.Item3)).ToArray();
-		foreach (var (spawner, tag, floor) in spawners)
-			if (atFloor) {
-				((GameObject) spawner.GetType().GetField(tag).GetValue(spawner)).rigidbody.drag = floor - 0.01f;
-				spawner.spawnTime = spawner.minSpawntime - 0.01f;
+			.Select(s => {
+				Component spawner = GameObject.Find("Scripts").GetComponent(s.Item1);
+				return (spawner: (dynamic) spawner, prefab: (GameObject) s.Item1.GetField(s.Item2).GetValue(spawner), tag: s.Item2, floor: s.Item3);
+			}).ToArray();
+		if (atFloor)
+			foreach (var s in spawners) {
+				s.prefab.rigidbody.drag = s.floor - 0.01f;
+				s.spawner.spawnTime = s.spawner.minSpawntime - 0.01f;
 			}
-		var before = spawners.Select(s => (drag: ((GameObject) s.spawner.GetType().GetField(s.tag).GetValue(s.spawner)).rigidbody.drag, time: (float) s.spawner.spawnTime)).ToArray();
+		float[] times = spawners.Select(s => (float) s.spawner.spawnTime).ToArray();
 		//The timers stand while the opening menu pauses the game.
 		Wait(2.6f);
 		Assert.DoesNotContain(Engine.Objects, o => !o.CompareTag("Untagged"));
@@ -293,8 +296,9 @@ public class GameTests {
 		Wait(2.6f);
 		for (int i = 0; i < spawners.Length; i++) {
 			GameObject first = Oldest(spawners[i].tag);
-			Assert.Equal(atFloor ? before[i].drag : before[i].drag * 0.92f, first.rigidbody.drag);
-			Assert.True(atFloor ? spawners[i].spawner.spawnTime == before[i].time : spawners[i].spawner.spawnTime < before[i].time);
+			float drag = spawners[i].prefab.rigidbody.drag;
+			Assert.Equal(atFloor ? drag : drag * 0.92f, first.rigidbody.drag);
+			Assert.True(atFloor ? spawners[i].spawner.spawnTime == times[i] : spawners[i].spawner.spawnTime < times[i]);
 			first.transform.position = new Vector3(0, -12, 0);
 			Engine.Frame();
 			Assert.DoesNotContain(first, Engine.Objects);
