@@ -1,9 +1,9 @@
 using UnityEngine;
 
-[System.Serializable]
 /// <summary>
 /// Handles the spawning of the sweets that make up the points in the game
 /// </summary>
+[System.Serializable]
 public class SpawnHeart : MonoBehaviour
 {
 

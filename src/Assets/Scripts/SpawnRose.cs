@@ -1,9 +1,9 @@
 using UnityEngine;
 
-[System.Serializable]
 /// <summary>
 /// Handles the spawning of roses to avoid
 /// </summary>
+[System.Serializable]
 public class SpawnRose : MonoBehaviour
 {
 		
