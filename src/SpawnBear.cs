@@ -8,7 +8,7 @@ public class SpawnBear : MonoBehaviour {
 
 	//Timer for spawning.
 	private float timer;
-	private float drag;
+	private float drag = 2f;
 	
 	//spawning time.
 	public float spawnTime;
@@ -17,11 +17,6 @@ public class SpawnBear : MonoBehaviour {
 	//Game stuff.
 	public Game gamescript;
 	
-	public SpawnBear ()
-	{
-		drag = 2f;
-	}
-
 	//Sets drag and spawn timer.
 	public virtual void Start ()
 	{
