@@ -25,7 +25,7 @@ public static class Scenes {
 			//The five clouds, one above the other in the middle of the screen.
 			string[] clouds = { "Cloud-Play", "Cloud-Sound", "Cloud-Leaderboard", "Cloud-Achievements", "Cloud-Exit" };
 			for (int i = 0; i < clouds.Length; i++)
-				Box(clouds[i], 240, 600 - 120 * i, 0, 300, 100);
+				Box(clouds[i], Screen.width / 2, 600 - 120 * i, 0, 300, 100);
 			menu.soundcloud = Add<CS_Cloud>(GameObject.Find("Cloud-Sound"));
 			menu.soundtext = Add<TextMesh>(GameObject.Find("Cloud-Sound"));
 			GameObject[] background = new GameObject[5];
@@ -88,7 +88,7 @@ public static class Scenes {
 			extras.spawnTime = 1;
 			Add<FrameRate>(scripts);
 			//Taps on it fire.
-			Box("Background", 240, 400, 10, 480, 800);
+			Box("Background", Screen.width / 2, Screen.height / 2, 10, Screen.width, Screen.height);
 		}
 	}
 
